@@ -1,4 +1,3 @@
-using DORRAVEL.EulearHelpers;
 using Newtonsoft.Json;
 using System;
 using System.Collections;
