@@ -37,9 +37,8 @@ namespace DORRAVEL.Models.Audiology
         {
             get
             {
-                // Without a first name this returns empty even when a single name is stored, so a
-                // single name shows only through FullName.
-                return string.IsNullOrEmpty(this.firstName) ? string.Empty : this.lastOrOnlyName;
+                // Never returns null; a missing last-or-only name becomes an empty string.
+                return string.IsNullOrEmpty(this.lastOrOnlyName) ? string.Empty : this.lastOrOnlyName;
             }
         }
         
@@ -93,17 +92,12 @@ namespace DORRAVEL.Models.Audiology
 
         public bool Equals(Name other)
         {
-            // Compares FirstName and LastName only, so two different single names are equal
-            // because both sides are empty.
             return FirstName == other.FirstName && LastName == other.LastName;
         }
       
         public override int GetHashCode()
         {
             var hashCode = 1938039292;
-            // Mixes in the value type's default hash of the fields, which can differ for names
-            // that Equals treats as equal.
-            hashCode = hashCode * -1521134295 + base.GetHashCode();
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(this.FirstName);
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(this.LastName);
             return hashCode;

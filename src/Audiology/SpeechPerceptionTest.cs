@@ -606,9 +606,9 @@ namespace DORRAVEL.Models.Audiology
             public static bool TryCreate(string queryString, out QueryStringResult result)
             {
                 var startIndex = queryString.IndexOf('?');
-                // Anything up to the first '?' is dropped, so a full URL works as input. A '?' at
-                // position 0 stays in place and becomes part of the first key.
-                var minimisedQueryString = startIndex > 0 ? queryString.Substring(startIndex+1) : queryString;
+                // Anything up to and including the first '?' is dropped, so a full URL works as
+                // input, and so does a query string that starts with '?'.
+                var minimisedQueryString = startIndex >= 0 ? queryString.Substring(startIndex+1) : queryString;
                 // A part without '=' still gives a failed match whose key is empty, so two such
                 // parts, or a repeated key, make ToDictionary throw.
                 var tokens = minimisedQueryString.Split('&')
@@ -673,12 +673,17 @@ namespace DORRAVEL.Models.Audiology
                     .Select(keyValue => Regex.Match(keyValue, @"^([^=]+)=(.*)$"))
                     .ToDictionary(match => Uri.UnescapeDataString(match.Groups[1].Value), match => match.Groups.Count > 1 ? Uri.UnescapeDataString(match.Groups[2].Value) : null);
 
-                // Every feature, Rhotacisation too, is required here, unlike TryCreate, so a query
-                // string without "rh" throws.
+                // Every mandatory feature is required here; a missing optional feature
+                // (Rhotacisation) becomes NaN, as in TryCreate.
                 values = AllFeatures.ToDictionary(feature => feature, feature =>
                 {
                     if (!tokens.TryGetValue(GetQueryToken(feature), out var valueToken))
                     {
+                        if (!IsMandatory(feature))
+                        {
+                            return float.NaN;
+                        }
+
                         throw new ArgumentException(string.Format("Query string did not contain a definition for feature {0}", feature), new KeyNotFoundException());
                     }
                     if (!float.TryParse(valueToken, out var value))

@@ -77,8 +77,7 @@ namespace DORRAVEL.Models.Fitting
                 return false;
             }
 
-            // DataType is left out of equality, though it is part of the hash.
-            return FrequencyHz.Equals(other.FrequencyHz) && Value.Equals(other.Value);
+            return DataType == other.DataType && FrequencyHz.Equals(other.FrequencyHz) && Value.Equals(other.Value);
         }
 
         public override int GetHashCode()

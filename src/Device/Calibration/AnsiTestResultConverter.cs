@@ -41,6 +41,8 @@ namespace DORRAVEL.Models.Device.Calibration
                 { nameof(IAnsiTestResult.Ospl90Curve), JObject.FromObject(itr.Ospl90Curve) },
                 { nameof(IAnsiTestResult.ResponseCurve), JObject.FromObject(itr.ResponseCurve) }
             };
+            if (itr.MeasuredRtg.HasValue)
+                parent.Add(nameof(IAnsiTestResult.MeasuredRtg), new JValue(itr.MeasuredRtg.Value));
             var metrics = new JObject();
             // Only metrics that have a value are written; absent ones read back as null through
             // the surrogate indexer.
