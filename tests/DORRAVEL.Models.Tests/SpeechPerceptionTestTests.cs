@@ -39,6 +39,94 @@ namespace DORRAVEL.Models.Tests
 
         private static HttpClient Client(DataServiceHandler handler) => new HttpClient(handler) { BaseAddress = new Uri("http://127.0.0.1/data/") };
 
+        [Fact]
+        public void Formats_RoundTripATest()
+        {
+            var test = Make();
+
+            var fromBytes = SpeechPerceptionTest.FromBytes(test.ToBytes());
+            Assert.Equal(0.5f, fromBytes.Voicing, 4);
+            Assert.True(float.IsNaN(fromBytes.Rhotacisation));
+            Assert.Equal(new[] { 10, 20, 30, 2 }, new[] { fromBytes.VowelScore, fromBytes.ConsonantScore, fromBytes.WordScore, fromBytes.NoResponses });
+
+            var xml = test.ToXml();
+            Assert.Equal(test, SpeechPerceptionTest.FromXml(xml));
+            Assert.True(SpeechPerceptionTest.TryParse(xml, out var parsed));
+            Assert.Equal(test, parsed);
+
+            Assert.Equal(test, JsonConvert.DeserializeObject<SpeechPerceptionTest>(JsonConvert.SerializeObject(test)));
+            var json = JsonConvert.SerializeObject(Make(rhotacisation: float.NaN)).Replace("\"NaN\"", "null");
+            Assert.True(float.IsNaN(JsonConvert.DeserializeObject<SpeechPerceptionTest>(json).Rhotacisation));
+
+            var fromQuery = SpeechPerceptionTest.FromQueryString(MandatoryQuery + "&rh=0.25&n1=Ada&n2=Okonkwo&d=2026-11-02&a=true&aud=3&nt=quiet%20room");
+            Assert.Equal(test, fromQuery);
+            Assert.Equal("Bo", SpeechPerceptionTest.FromQueryString(MandatoryQuery + "&n1=Ada", name: "Bo").Name);
+        }
+
+        [Fact]
+        public void FromBytes_TakesAParityByte_AllZeroIsNull_WrongLengthThrows()
+        {
+            var bytes = Make().ToBytes();
+            Assert.Equal(30, bytes.Length);
+
+            Assert.Equal(20, SpeechPerceptionTest.FromBytes(bytes.Concat(new byte[] { 0xFF }).ToArray()).ConsonantScore);
+            Assert.Null(SpeechPerceptionTest.FromBytes(new byte[30]));
+            Assert.Throws<ArgumentException>(() => SpeechPerceptionTest.FromBytes(bytes.Take(29).ToArray()));
+        }
+
+        [Theory]
+        [InlineData("<Nasality>0.50</Nasality>", "")]
+        [InlineData("<Nasality>0.50</Nasality>", "<Nasality>0.50</Nasality><Nasality>0.50</Nasality>")]
+        [InlineData("<Nasality>0.50</Nasality>", "<Nasality>1.50</Nasality>")]
+        public void FromXml_RefusesAMissingRepeatedOrOutOfRangeFeature(string feature, string replacement)
+        {
+            var xml = Make().ToXml();
+            Assert.Contains(feature, xml);
+
+            Assert.Throws<ArgumentException>(() => SpeechPerceptionTest.FromXml(xml.Replace(feature, replacement)));
+            Assert.False(SpeechPerceptionTest.TryParse(xml.Replace(feature, replacement), out _));
+        }
+
+        [Fact]
+        public void FromXml_MissingRhotacisationIsNaN()
+        {
+            var xml = Make().ToXml().Replace("<Rhotacisation>0.25</Rhotacisation>", "");
+
+            Assert.True(float.IsNaN(SpeechPerceptionTest.FromXml(xml).Rhotacisation));
+        }
+
+        [Fact]
+        public void Constructor_RefusesAValueOutside0To1()
+        {
+            Assert.Throws<ArgumentOutOfRangeException>(() => Make(value: 1.01f));
+            Assert.Throws<ArgumentOutOfRangeException>(() => Make(rhotacisation: -0.01f));
+        }
+
+        [Theory]
+        [InlineData("not a test")]
+        [InlineData("vo=0.5&na=0.5")]
+        public void TryParse_FalseForTextOfNeitherFormat(string text)
+        {
+            Assert.False(SpeechPerceptionTest.TryParse(text, out var test));
+            Assert.Null(test);
+        }
+
+        [Fact]
+        public void IsReliableForFitting_HoldsUpTo5NoResponses()
+        {
+            Assert.True(Make(noResponses: 5).IsReliableForFitting);
+            Assert.False(Make(noResponses: 6).IsReliableForFitting);
+        }
+
+        [Fact]
+        public void Equals_MatchesNaNRhotacisationOnBothSides()
+        {
+            Assert.Equal(Make(rhotacisation: float.NaN), Make(rhotacisation: float.NaN));
+            Assert.Equal(Make(rhotacisation: float.NaN).GetHashCode(), Make(rhotacisation: float.NaN).GetHashCode());
+            Assert.NotEqual(Make(rhotacisation: float.NaN), Make());
+            Assert.NotEqual(Make(noResponses: 3), Make());
+        }
+
         [Theory]
         [InlineData("sample")]
         [InlineData("https://results.example/spt/sample/")]
@@ -58,6 +146,8 @@ namespace DORRAVEL.Models.Tests
         {
             var e = await Assert.ThrowsAsync<DORRAVELHttpRequestException>(() => SpeechPerceptionTest.FetchAsync("unknown", Client(new DataServiceHandler())));
             Assert.Equal(404, e.StatusCode);
+
+            Assert.Throws<ArgumentException>(() => new DORRAVELHttpRequestException(new HttpResponseMessage(HttpStatusCode.OK)));
         }
 
         [Fact]
