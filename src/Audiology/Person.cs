@@ -41,9 +41,6 @@ namespace DORRAVEL.Models.Audiology
         public override int GetHashCode()
         {
             var hashCode = 1994328691;
-            // Includes the default value-type hash, which also covers the stored name fields
-            // directly.
-            hashCode = hashCode * -1521134295 + base.GetHashCode();
             hashCode = hashCode * -1521134295 + EqualityComparer<Name>.Default.GetHashCode(this.Name);
             hashCode = hashCode * -1521134295 + PersonId.GetHashCode();
             return hashCode;

@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -618,10 +619,15 @@ namespace DORRAVEL.Models.Audiology
                 var values = new Dictionary<Feature, float>();
                 foreach (var feature in AllFeatures)
                 {
-                    // float.TryParse uses the current culture, so a decimal comma or point is read
-                    // according to the machine's settings.
-                    if (tokens.TryGetValue(GetQueryToken(feature), out var valueToken) && float.TryParse(valueToken, out var value))
+                    // Values are read with the invariant culture, so a link reads the same on every
+                    // machine. A value outside 0..1 fails here rather than in the constructor.
+                    if (tokens.TryGetValue(GetQueryToken(feature), out var valueToken) && float.TryParse(valueToken, NumberStyles.Float, CultureInfo.InvariantCulture, out var value))
                     {
+                        if (value > 1 || value < 0)
+                        {
+                            result = null;
+                            return false;
+                        }
                         values.Add(feature, value);
                     }
                     else if (!IsMandatory(feature))
@@ -686,7 +692,7 @@ namespace DORRAVEL.Models.Audiology
 
                         throw new ArgumentException(string.Format("Query string did not contain a definition for feature {0}", feature), new KeyNotFoundException());
                     }
-                    if (!float.TryParse(valueToken, out var value))
+                    if (!float.TryParse(valueToken, NumberStyles.Float, CultureInfo.InvariantCulture, out var value))
                     {
                         throw new ArgumentException(string.Format("Query string value for feature {0} could not be parsed as a floating point number", feature), new FormatException());
                     }
@@ -852,11 +858,14 @@ namespace DORRAVEL.Models.Audiology
         }
 
         /// <summary>
-        /// A new HttpClient is made on every call and never disposed.
+        /// A new HttpClient is made for the call and disposed when the fetch ends.
         /// </summary>
-        public static Task<SpeechPerceptionTest> FetchAsync(string text, Uri serviceBaseUri)
+        public static async Task<SpeechPerceptionTest> FetchAsync(string text, Uri serviceBaseUri)
         {
-            return FetchAsync(text, new HttpClient { BaseAddress = serviceBaseUri ?? throw new ArgumentNullException(nameof(serviceBaseUri)) });
+            using (var httpClient = new HttpClient { BaseAddress = serviceBaseUri ?? throw new ArgumentNullException(nameof(serviceBaseUri)) })
+            {
+                return await FetchAsync(text, httpClient);
+            }
         }
 
         public static Task<SpeechPerceptionTest> FetchAsync(string text, HttpClient httpClient)
@@ -1052,8 +1061,8 @@ namespace DORRAVEL.Models.Audiology
             foreach (var feature in Enum.GetValues(typeof(Feature)).Cast<Feature>())
             {
                 // "F2" rounds to two decimals, so 0.456 is written as 0.46 and the value does not
-                // round-trip exactly. NaN is written in the current culture's NaN text.
-                writer.WriteElementString(feature.ToString(), GetValue(feature).ToString("F2"));
+                // round-trip exactly. The invariant culture matches what ReadXml parses.
+                writer.WriteElementString(feature.ToString(), GetValue(feature).ToString("F2", CultureInfo.InvariantCulture));
             }
             writer.WriteElementString(VowelScoreTagName, VowelScore.ToString());
             writer.WriteElementString(ConsonantScoreTagName, ConsonantScore.ToString());

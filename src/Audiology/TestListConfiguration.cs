@@ -16,7 +16,7 @@ namespace DORRAVEL.Models.Audiology
         /// A number between 101-110 and 801-810 representing the list composition for the test
         /// </summary>
         [JsonIgnore]
-        public int? ListId => (1 + ListIndex / 8) * 100 + (1 + ListIndex % 8);
+        public int? ListId => (1 + ListIndex / 10) * 100 + (1 + ListIndex % 10);
 
         /// <summary>
         /// Convenience property to check if ListIndex = null, so that code isn't littered

@@ -37,7 +37,7 @@ namespace DORRAVEL.Models.Audiology
 
         #region IEquatable<Threshold>
 
-        public bool Equals(Threshold other)
+        public virtual bool Equals(Threshold other)
         {
             // A null argument compares as unequal and never throws.
             if (other == null)
@@ -118,6 +118,11 @@ namespace DORRAVEL.Models.Audiology
 
 
         #region IEquatable<MaskedThreshold>
+
+        /// <summary>
+        /// Through a Threshold reference, ==, or a list search, MaskingLevel still counts.
+        /// </summary>
+        public override bool Equals(Threshold other) => Equals(other as MaskedThreshold);
 
         public bool Equals(MaskedThreshold other)
         {

@@ -58,14 +58,14 @@ namespace DORRAVEL.Models.Audiology
 
         /// <summary>
         /// Convert a ListID from testing-database format to a 0-based index.  IE 101 becomes 0; 
-        /// 102 becomes 1; 201 becomes 8...
+        /// 102 becomes 1; 110 becomes 9; 201 becomes 10...
         /// </summary>
         /// <param name="englishListId">a list ID in format [1+]01 to [8or9]10</param>
-        private static int GetListIndex(int englishListId) => (englishListId / 100 - 1) * 8 + (englishListId % 100 - 1);
+        private static int GetListIndex(int englishListId) => (englishListId / 100 - 1) * 10 + (englishListId % 100 - 1);
 
         /// <summary>
-        /// ListID uses the testing-database format. Index 9 becomes (1 + 9/8)*100 + (1 + 9%8) =
-        /// 202, and GetListIndex reverses it: (202/100 - 1)*8 + (202%100 - 1) = 9.
+        /// ListID uses the testing-database format. Index 9 becomes (1 + 9/10)*100 + (1 + 9%10) =
+        /// 110, and GetListIndex reverses it: (110/100 - 1)*10 + (110%100 - 1) = 9.
         /// </summary>
         [Obsolete]
         public static WordTestPostModel FromSeparateModels(

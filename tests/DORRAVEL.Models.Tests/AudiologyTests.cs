@@ -58,6 +58,16 @@ namespace DORRAVEL.Models.Tests
         }
 
         [Fact]
+        public void MaskedThreshold_MaskingLevelCountsThroughAThresholdReference()
+        {
+            Threshold masked = new MaskedThreshold(35, 60, false);
+
+            Assert.False(masked == new MaskedThreshold(35, 50, false));
+            Assert.DoesNotContain(masked, new List<Threshold> { new MaskedThreshold(35, 50, false) });
+            Assert.Contains(masked, new List<Threshold> { new MaskedThreshold(35, 60, false) });
+        }
+
+        [Fact]
         public void AudiogramDataset_RoundTripsThroughJson()
         {
             var dataset = new AudiogramDataset(
@@ -119,16 +129,16 @@ namespace DORRAVEL.Models.Tests
         [Fact]
         public void WordTestPostModel_IsBuiltFromMetadataAndResponsesAndSplitAgain()
         {
-            var metadata = new WordTestMetadata { ListIndex = 13, FirstName = "Ada", LastName = "Okonkwo", PostalCode = " ", AudioConditionID = 2, IsAided = true, ClientDate = new DateTime(2026, 11, 2, 9, 0, 0) };
+            var metadata = new WordTestMetadata { ListIndex = 9, FirstName = "Ada", LastName = "Okonkwo", PostalCode = " ", AudioConditionID = 2, IsAided = true, ClientDate = new DateTime(2026, 11, 2, 9, 0, 0) };
             var responses = new WordTestResponses { Responses = new[] { "ship", "", "NONE" }, WordTestDurationSec = 95 };
 
             var post = WordTestPostModel.FromSeparateModels(metadata, responses, "https://results.example/wr/1", 40);
 
-            Assert.Equal(206, post.ListID);
+            Assert.Equal(110, post.ListID);
             Assert.Equal("Ada Okonkwo", post.PersonFullName);
             Assert.Equal("[not supplied]", post.UserData.PostalCode);
             var back = post.GetMetadata("en", "v1");
-            Assert.Equal(13, back.ListIndex);
+            Assert.Equal(9, back.ListIndex);
             Assert.Equal(metadata.ClientDate, back.ClientDate);
             Assert.Equal("en", back.Language);
             Assert.Equal(responses.Responses, post.GetResponses().Responses);
@@ -139,7 +149,7 @@ namespace DORRAVEL.Models.Tests
         }
 
         [Theory]
-        [InlineData(13, 206)]
+        [InlineData(9, 110)]
         [InlineData(null, null)]
         public void TestListConfiguration_ListIdFromIndex(int? index, int? id)
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -61,6 +62,24 @@ namespace DORRAVEL.Models.Tests
             var fromQuery = SpeechPerceptionTest.FromQueryString(MandatoryQuery + "&rh=0.25&n1=Ada&n2=Okonkwo&d=2026-11-02&a=true&aud=3&nt=quiet%20room");
             Assert.Equal(test, fromQuery);
             Assert.Equal("Bo", SpeechPerceptionTest.FromQueryString(MandatoryQuery + "&n1=Ada", name: "Bo").Name);
+        }
+
+        [Fact]
+        public void Formats_WriteAndReadAPointUnderADecimalCommaCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var test = Make();
+                Assert.Equal(test, SpeechPerceptionTest.FromXml(test.ToXml()));
+                Assert.True(SpeechPerceptionTest.TryParse(MandatoryQuery, out var parsed));
+                Assert.Equal(0.5f, parsed.Voicing);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
