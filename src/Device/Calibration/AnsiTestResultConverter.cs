@@ -26,7 +26,7 @@ namespace DORRAVEL.Models.Device.Calibration
             {
                 Ospl90Curve = jo["Ospl90Curve"].ToObject<IReadOnlyDictionary<int, double>>(),
                 ResponseCurve = jo["ResponseCurve"].ToObject<IReadOnlyDictionary<int, double>>(),
-                MeasuredRtg = measuredRtg != null && measuredRtg.Type != JTokenType.None
+                MeasuredRtg = measuredRtg != null && measuredRtg.Type != JTokenType.Null
                     ? measuredRtg.Value<double>()
                     : default(double?),
                 __metrics = jo[MetricsPropertyKey].ToObject<IReadOnlyDictionary<AnsiTestMetric, double>>()
