@@ -39,9 +39,8 @@ namespace DORRAVEL.Models.Fitting
                 return false;
             }
 
-            // DataKey is dereferenced directly, so calling this on an instance whose key is null
-            // throws, while a null key on the other side just returns false.
-            if (DataKey.Equals(other.DataKey))
+            // string.Equals takes a null key on either side; two null keys match.
+            if (string.Equals(DataKey, other.DataKey))
             {
                 // double.Equals treats NaN as equal to NaN, unlike ==, which keeps equality in
                 // line with GetHashCode.
