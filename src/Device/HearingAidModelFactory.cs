@@ -24,7 +24,7 @@ namespace DORRAVEL.Models.Device
         /// </summary>
         private static int GuessFftBinCount(int model)
         {
-            if (model == 152)
+            if (model == (int)HltModelCode.Enhancer)
             {
                 return 16;
             }
@@ -34,7 +34,7 @@ namespace DORRAVEL.Models.Device
                 return 32;
             }
 
-            if (model == 4560 || model == 396218)
+            if (model == (int)HltModelCode.Harmony || model == (int)MarketingModel.Harmony)
             {
                 return 128;
             }
@@ -80,7 +80,7 @@ namespace DORRAVEL.Models.Device
                     var hltModel = (HltModelCode)model;
                     // Codes above 3000 get the floating platform without being checked against the
                     // lists below.
-                    if ((int)hltModel > 3000)
+                    if (model > 3000)
                     {
                         // Unknown model
                         return HearingAidPlatform.FloatingPlatform;
@@ -247,9 +247,10 @@ namespace DORRAVEL.Models.Device
 
         public static MarketingModel GetMarketingModel(int model)
         {
-            // 3002 is taken away before shifting. The result is then checked against DORRAVEL
-            // first, so a code defined in more than one enum resolves to DORRAVEL.
-            var dorravelModel = (DorravelModelCode)((model - 3002) >> 16);
+            // The DORRAVEL manufacturer code is taken away before shifting. The result is then
+            // checked against DORRAVEL first, so a code defined in more than one enum resolves to
+            // DORRAVEL.
+            var dorravelModel = (DorravelModelCode)((model - (int)Manufacturer.DORRAVEL) >> 16);
 
             if (Enum.IsDefined(typeof(DorravelModelCode), dorravelModel))
             {
@@ -275,19 +276,19 @@ namespace DORRAVEL.Models.Device
             switch (model)
             {
                 case MarketingModel.SIE10:
-                    yield return 156;
-                    yield return 158;
+                    yield return (int)HltModelCode.SIE10;
+                    yield return (int)HltModelCode.SIE10PB;
                     break;
                 case MarketingModel.LOF:
-                    yield return 162;
-                    yield return 1622;
-                    yield return 161;
-                    yield return 1612;
+                    yield return (int)HltModelCode.LOF;
+                    yield return (int)HltModelCode.LOF2;
+                    yield return (int)HltModelCode.LS;
+                    yield return (int)HltModelCode.LS2;
                     break;
                 case MarketingModel.SIE32:
-                    yield return 167;
-                    yield return 168;
-                    yield return 1672;
+                    yield return (int)HltModelCode.SIE312;
+                    yield return (int)HltModelCode.SIE312PB;
+                    yield return (int)HltModelCode.SIE2;
                     break;
                 case MarketingModel.Opus:
                 case MarketingModel.Facett:
@@ -296,12 +297,12 @@ namespace DORRAVEL.Models.Device
                     yield return (int)model;
                     break;
                 case MarketingModel.Maestro:
-                    yield return 9239;
-                    yield return 330682;
+                    yield return (int)HltModelCode.Maestro;
+                    yield return (int)MarketingModel.Maestro;
                     break;
                 case MarketingModel.Harmony:
-                    yield return 4560;
-                    yield return 396218;
+                    yield return (int)HltModelCode.Harmony;
+                    yield return (int)MarketingModel.Harmony;
                     break;
                 default:
                     yield return (int)model;
