@@ -85,13 +85,9 @@ namespace DORRAVEL.Models.Audiology
             // Indexing featureValues by the enum value works only because the mandatory features
             // are numbered 0 to 12 with no gaps. The stored ushort scales back to 0..1, so 32768
             // becomes about 0.5. Rhotacisation is set to NaN.
-            var allFeatures = AllFeatures.ToDictionary(f => f, f => IsMandatory(f) ? featureValues[(int)f] / 65535f : float.NaN);
-            var vScore = scoreValues[VowelScoreIndex];
-            var cScore = scoreValues[ConsonantScoreIndex];
-            var wScore =  scoreValues[WordScoreIndex];
-            var nResponses =  scoreValues[NoResponseIndex];
+            var allFeatures = AllFeatures.ToDictionary(f => f, f => IsMandatory(f) ? featureValues[(int)f] / (float)ushort.MaxValue : float.NaN);
             // Each raw score is a single byte, so it reads back as 0..255.
-            return new SpeechPerceptionTest(vScore, cScore, wScore, nResponses, allFeatures);
+            return new SpeechPerceptionTest(scoreValues[VowelScoreIndex], scoreValues[ConsonantScoreIndex], scoreValues[WordScoreIndex], scoreValues[NoResponseIndex], allFeatures);
         }
 
         [Obsolete("This implementation does not serialise or deserialise the Rhotacisation feature")]
@@ -109,15 +105,15 @@ namespace DORRAVEL.Models.Audiology
             {
                 // A value from 0 to 1 scales to 0..65535, and the cast truncates, so 0.5 is stored
                 // as 32767 and reads back as about 0.49998.
-                featureValues[(int)feature] = (ushort)(GetValue(feature) * 65535);
+                featureValues[(int)feature] = (ushort)(GetValue(feature) * ushort.MaxValue);
             }
 
             // The byte casts keep only the low 8 bits, so a score above 255 wraps, for example 300
             // becomes 44.
-            scoreValues[0] = (byte)VowelScore;
-            scoreValues[1] = (byte)ConsonantScore;
-            scoreValues[2] = (byte)WordScore;
-            scoreValues[3] = (byte)NoResponses;
+            scoreValues[VowelScoreIndex] = (byte)VowelScore;
+            scoreValues[ConsonantScoreIndex] = (byte)ConsonantScore;
+            scoreValues[WordScoreIndex] = (byte)WordScore;
+            scoreValues[NoResponseIndex] = (byte)NoResponses;
 
             Buffer.BlockCopy(featureValues, 0, data, 0, featureValues.Length * sizeof(ushort));
             Buffer.BlockCopy(scoreValues, 0, data, featureValues.Length * sizeof(ushort), ScoreByteCount);
@@ -450,8 +446,7 @@ namespace DORRAVEL.Models.Audiology
 
         public override bool Equals(object obj)
         {
-            var test = obj as SpeechPerceptionTest;
-            return Equals(test);
+            return Equals(obj as SpeechPerceptionTest);
         }
 
         public bool Equals(SpeechPerceptionTest other)
