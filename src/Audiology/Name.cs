@@ -107,8 +107,7 @@ namespace DORRAVEL.Models.Audiology
         {
             if (obj is Name)
             {
-                Name value = (Name)obj;
-                return Equals(value);
+                return Equals((Name)obj);
             }
             else
             {
@@ -116,13 +115,13 @@ namespace DORRAVEL.Models.Audiology
             }
         }
 
-        public static bool operator ==(Name firstName, Name lastName)
+        public static bool operator ==(Name first, Name second)
         {
-            return firstName.Equals(lastName);
+            return first.Equals(second);
         }
 
-        public static bool operator !=(Name firstName, Name lastName)
+        public static bool operator !=(Name first, Name second)
         {
-            return !(firstName == lastName);
+            return !(first == second);
         }}
 }

@@ -76,13 +76,13 @@ namespace DORRAVEL.Models.Fitting
         /// <returns>True if values are equals otherwise false.</returns>
         public override bool Equals(object obj)
         {
-            KeyValueDataPoint semiLogPoint = obj as KeyValueDataPoint;
-            if ((object)semiLogPoint == null)
+            KeyValueDataPoint dataPoint = obj as KeyValueDataPoint;
+            if ((object)dataPoint == null)
             {
                 return false;
             }
 
-            return Equals(semiLogPoint);
+            return Equals(dataPoint);
         }
 
         /// <summary>
