@@ -104,8 +104,7 @@ namespace DORRAVEL.Models.Fitting
         public override string ToString()
         {
             //easiest if we determine the # at the front end or back, can't do both
-            TubeFamily tubefamily = Family;
-            switch (tubefamily)
+            switch (Family)
             {
                 case TubeFamily.B:
                 case TubeFamily.M:
