@@ -35,22 +35,22 @@ namespace DORRAVEL.Models.Device.Calibration
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            var itr = value as IAnsiTestResult;
+            var testResult = value as IAnsiTestResult;
             var parent = new JObject
             {
-                { nameof(IAnsiTestResult.Ospl90Curve), JObject.FromObject(itr.Ospl90Curve) },
-                { nameof(IAnsiTestResult.ResponseCurve), JObject.FromObject(itr.ResponseCurve) }
+                { nameof(IAnsiTestResult.Ospl90Curve), JObject.FromObject(testResult.Ospl90Curve) },
+                { nameof(IAnsiTestResult.ResponseCurve), JObject.FromObject(testResult.ResponseCurve) }
             };
-            if (itr.MeasuredRtg.HasValue)
-                parent.Add(nameof(IAnsiTestResult.MeasuredRtg), new JValue(itr.MeasuredRtg.Value));
+            if (testResult.MeasuredRtg.HasValue)
+                parent.Add(nameof(IAnsiTestResult.MeasuredRtg), new JValue(testResult.MeasuredRtg.Value));
             var metrics = new JObject();
             // Only metrics that have a value are written; absent ones read back as null through
             // the surrogate indexer.
-            foreach (AnsiTestMetric v in Enum.GetValues(typeof(AnsiTestMetric)))
+            foreach (AnsiTestMetric metric in Enum.GetValues(typeof(AnsiTestMetric)))
             {
-                var x = itr[v];
-                if (x.HasValue)
-                    metrics.Add(v.ToString(), new JValue(x.Value));
+                var metricValue = testResult[metric];
+                if (metricValue.HasValue)
+                    metrics.Add(metric.ToString(), new JValue(metricValue.Value));
             }
             parent.Add(MetricsPropertyKey, metrics);
             parent.WriteTo(writer);
@@ -78,7 +78,7 @@ namespace DORRAVEL.Models.Device.Calibration
             /// A metric not present in the dictionary returns null instead of throwing.
             /// </summary>
             public double? this[AnsiTestMetric key] =>
-                __metrics.TryGetValue(key, out var val) ? val as double? : default(double?);
+                __metrics.TryGetValue(key, out var val) ? val : default(double?);
         }
     }
 }
