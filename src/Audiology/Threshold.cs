@@ -152,7 +152,7 @@ namespace DORRAVEL.Models.Audiology
         {
             // Only another MaskedThreshold can be equal through the object overload. Any other
             // type, or null, gives false.
-            return ReferenceEquals(this, null) == false && (obj is MaskedThreshold && Equals(obj as MaskedThreshold));
+            return Equals(obj as MaskedThreshold);
         }
 
         public static bool operator ==(MaskedThreshold firstThreshold, MaskedThreshold lastThreshold)
